@@ -58,6 +58,8 @@ namespace XtuCLI
             SpinnerGrid.Visibility = Visibility.Hidden;
 
             benchLib.BenchmarkfullRunCompleted += CaptureBenchResults;
+            benchLib.BenchmarkRunStarted += OnBenchControlStart;
+            benchLib.BenchmarkRunFailed += OnBenchmarkingRunningFail;
 
             // Initializing the variables for monitor
             monitor = new MonitorInfo();

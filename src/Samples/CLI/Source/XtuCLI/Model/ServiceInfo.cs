@@ -39,5 +39,15 @@ namespace XtuCLI.Model
             }
             return null;
         }
+
+        /// <summary>
+        /// Gets the system information items as name and value pairs.
+        /// </summary>
+        /// <returns>A list with a name and value pair for each system information item.</returns>
+        public List<ServiceInfoData> GetServiceInfoList()
+        {
+            return GetServiceInformationList().ConvertAll(
+                item => ServiceInfoData.CreateServiceInfoData(item.Name, item.Value, "SystemInfo:" + item.Id));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using IronCity.Common;
 using Intel.Overclocking.SDK.Tuning;
+using IntelOverclockingSDK.Common;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -65,6 +66,25 @@ namespace XtuCLI.Model
                  return GetAvailableControls().FirstOrDefault(x => x.Id == Id);
 
             return null;
+        }
+
+        public bool IsIntelSpeedOptimizerSupported()
+        {
+            return tuningController.IsIntelSpeedOptimizerSupported();
+        }
+
+        public Constants.SPEED_OPTIMIZER_RESULT GetSpeedOptimizerState()
+        {
+            return tuningController.GetSpeedOptimizerState();
+        }
+
+        /// <summary>
+        /// Turns Intel Speed Optimizer on (saving the current state) or off (restoring it).
+        /// </summary>
+        public Constants.SPEED_OPTIMIZER_RESULT SetSpeedOptimizerState(bool enable)
+        {
+            XtuLog.Debug($"Setting the Intel Speed Optimizer state: {enable}");
+            return tuningController.SetSpeedOptimizerState(enable);
         }
     }
 }
