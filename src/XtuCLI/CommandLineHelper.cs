@@ -1,5 +1,4 @@
 using Intel.Overclocking.SDK.Monitoring;
-using Intel.Overclocking.SDK.Tuning;
 using System;
 using System.Collections.Generic;
 using System.IO;

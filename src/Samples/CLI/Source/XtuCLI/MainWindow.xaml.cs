@@ -1,24 +1,16 @@
 using IronCity.Common;
 using Intel.Benchmark.SDK.Profile;
 using System;
-using System.Diagnostics.Tracing;
 using System.Windows;
 using System.Windows.Forms;
-using System.Windows.Input;
 using System.Threading;
 
 namespace XtuCLI
 {
     using XtuCLI.Model;
     using XtuCLI.Helpers;
-    using Button = System.Windows.Controls.Button;
-    using Color = System.Windows.Media.Color;
-    using ColorConverter = System.Windows.Media.ColorConverter;
     using MessageBox = System.Windows.Forms.MessageBox;
-    using TextBox = System.Windows.Controls.TextBox;
     using Visibility = System.Windows.Visibility;
-    using System.IO;
-    using System.Runtime.ConstrainedExecution;
 
     /// <summary>
     /// Interaction logic for MainWindow.xaml

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Intel.Overclocking.SDK.Monitoring;
-using IronCity.Common;
 
 namespace XtuCLI.Model
 {

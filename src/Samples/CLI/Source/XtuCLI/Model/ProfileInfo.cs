@@ -3,7 +3,6 @@ using System.Collections.Generic;
 namespace XtuCLI.Model
 {
     using Intel.Overclocking.SDK.Profile;
-    using XtuCLI.Helpers;
 
     public class ProfileInfo
     {

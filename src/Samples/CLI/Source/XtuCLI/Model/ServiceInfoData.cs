@@ -1,7 +1,5 @@
 namespace XtuCLI.Model
 {
-    using XtuCLI.ViewModel;
-
     public class ServiceInfoData
     {
         // these values mirror what are found in ServiceInfoItem

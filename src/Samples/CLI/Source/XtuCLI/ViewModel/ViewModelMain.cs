@@ -9,8 +9,6 @@ namespace XtuCLI.ViewModel
     using Intel.Overclocking.SDK.Tuning;
     using Intel.Overclocking.SDK.ServiceInfo;
     using Intel.Overclocking.SDK.Monitoring;
-    using Brushes = System.Windows.Media.Brushes;
-    using System.Windows.Controls;
     using System.Windows;
 
     /// <summary>
