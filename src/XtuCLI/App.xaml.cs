@@ -17,7 +17,7 @@ namespace XtuCLI
             if (e.Args.Any())
             {
                 AttachConsole(-1);
-                CommandLineHelper mainProcess = new CommandLineHelper(e.Args);
+                new CommandLineHelper(e.Args);
                 this.Shutdown(0);
             }
             else

@@ -30,8 +30,7 @@ namespace XtuCLI.Model
         {
             if (monitors != null)
             {
-                List<ClientMonitor> availableMonitors = monitors.GetAvailableMonitors();
-                return availableMonitors;
+                return monitors.GetAvailableMonitors();
             }
             return null;
         }

@@ -25,13 +25,12 @@ namespace XtuCLI.Model
 
         public ImportState AddProfile(string fullFilePath)
         {
-            var Status = string.Empty;
-            return profile.ImportProfile(fullFilePath, out Status);
+            return profile.ImportProfile(fullFilePath, out _);
         }
 
         public bool ProposeProfile(string profilename)
         {
-            if ((bool)profile.ProposeProfile(System.IO.Path.GetFileName(profilename)))
+            if (profile.ProposeProfile(System.IO.Path.GetFileName(profilename)))
             {
                 return true;
             }

@@ -16,16 +16,12 @@ namespace XtuCLI.Model
         /// <returns>ServiceInfo as part of ServiceInfoData</returns>
         public static ServiceInfoData CreateServiceInfoData(string id, string data, string automationId = null)
         {
-            ServiceInfoData info = null;
-
-            info = new ServiceInfoData
+            return new ServiceInfoData
             {
                 Id = id,
                 Data = data,
                 AutomationId = automationId
             };
-            
-            return info;
         }
     }
 }

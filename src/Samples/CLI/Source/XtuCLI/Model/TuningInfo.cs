@@ -27,9 +27,7 @@ namespace XtuCLI.Model
             XtuLog.Debug("Getting the runtime available controls.");
             if (tuningController != null)
             {
-                List<ClientTuningControl> availableTuningControls 
-                    = tuningController.GetAvailableControls();
-                return availableTuningControls;
+                return tuningController.GetAvailableControls();
             }
             return null;
         }

@@ -122,13 +122,12 @@ namespace XtuCLI.ViewModel
             get => selectedTuneControl;
             set
             {
-                var curControl = value;
                 selectedTuneControl = value;
-                SelectedTuneControlValue = curControl.ActiveValue;
-                SelectedTuneControlId = curControl.Id;
-                SelectedTuneControlMin = curControl.GetMinPossibleValue();
-                SelectedTuneControlMax = curControl.GetMaxPossibleValue();
-                SelectedTuneControlUnits = curControl.Units;
+                SelectedTuneControlValue = value.ActiveValue;
+                SelectedTuneControlId = value.Id;
+                SelectedTuneControlMin = value.GetMinPossibleValue();
+                SelectedTuneControlMax = value.GetMaxPossibleValue();
+                SelectedTuneControlUnits = value.Units;
                 RaisePropertyChanged("SelectedTuneControl");
             }
         }
@@ -197,16 +196,15 @@ namespace XtuCLI.ViewModel
             {
                 try
                 {
-                    var curMonitor = value;
-                    selectedMonitor = curMonitor;
+                    selectedMonitor = value;
 
-                    if (curMonitor != null)
+                    if (value != null)
                     {
-                        SelectedUnit = curMonitor.Units;
-                        SelectedMonitorValue = $"{curMonitor.Value.ToString()} {SelectedUnit}";
-                        SelectedMonitorControlId = curMonitor.Id;
-                        SelectedMonitorControlMin = curMonitor.Minimum;
-                        SelectedMonitorControlMax = curMonitor.Maximum;
+                        SelectedUnit = value.Units;
+                        SelectedMonitorValue = $"{value.Value} {SelectedUnit}";
+                        SelectedMonitorControlId = value.Id;
+                        SelectedMonitorControlMin = value.Minimum;
+                        SelectedMonitorControlMax = value.Maximum;
                     }
                     RaisePropertyChanged("SelectedMonitor");
                 }
@@ -357,7 +355,7 @@ namespace XtuCLI.ViewModel
             {
                 if (ImportProfileFilePath != null)
                 {
-                    var import = profileInfo.AddProfile(ImportProfileFilePath.ToString());
+                    var import = profileInfo.AddProfile(ImportProfileFilePath);
                     if (import == ImportState.Completed)
                     {
                         EnableApplyButton = Visibility.Visible;
@@ -375,7 +373,7 @@ namespace XtuCLI.ViewModel
         {
             try
             {
-                if (profileInfo.ProposeProfile(System.IO.Path.GetFileName(ImportProfileFilePath.ToString())) && 
+                if (profileInfo.ProposeProfile(System.IO.Path.GetFileName(ImportProfileFilePath)) && 
                     tuningInfo.ApplyProposedChanges())
                 {
                     EnableApplyButton = Visibility.Hidden;
@@ -404,9 +402,7 @@ namespace XtuCLI.ViewModel
                     }
                 }
 
-                var export = SelectedProfile;
-
-                if (profileInfo.ExportProfile(export.ProfileName, ProfilePath))
+                if (profileInfo.ExportProfile(SelectedProfile.ProfileName, ProfilePath))
                 {
                     EnableApplyButton = Visibility.Hidden;
                     EnableImportButton = Visibility.Visible;
@@ -421,9 +417,7 @@ namespace XtuCLI.ViewModel
         {
             try
             {
-                ClientTuningControl tunecontrol = SelectedTuneControl;
-
-                if (!tuningInfo.Tune(tunecontrol.Id, Convert.ToDecimal(value), false))
+                if (!tuningInfo.Tune(SelectedTuneControl.Id, Convert.ToDecimal(value), false))
                 {
                     SelectedTuneControlValue = tuningInfo.GetClientTuningControl(selectedTuneControlId).ActiveValue;
                 }
