@@ -92,7 +92,7 @@ namespace XtuCLI
                     {
                         benchmarkingScore.Text = "--";
                         maximumFrequency.Text = "--";
-                        highestCpuFrequency.Text = "--";
+                        highestCpuTemperature.Text = "--";
                     }
                     ));
                     break;
@@ -101,7 +101,7 @@ namespace XtuCLI
                     {
                         benchmarkingScore.Text = "Error";
                         maximumFrequency.Text = "Error";
-                        highestCpuFrequency.Text = "Error";
+                        highestCpuTemperature.Text = "Error";
                     }
                     ));
                     break;
@@ -110,7 +110,7 @@ namespace XtuCLI
                     {
                         benchmarkingScore.Text = "--";
                         maximumFrequency.Text = "--";
-                        highestCpuFrequency.Text = "--";
+                        highestCpuTemperature.Text = "--";
                     }
                     ));
                     break;
@@ -125,7 +125,7 @@ namespace XtuCLI
             {
                 benchmarkingScore.Text = benchResultsList.BenchmarkScore.ToString() + " Marks";
                 maximumFrequency.Text = (Math.Round(benchResultsList.MaxPcoreFrequency, 2)).ToString() + " MHz";
-                highestCpuFrequency.Text = (Math.Round(benchResultsList.HighestCpuTemperature, 2)).ToString() + " °C";
+                highestCpuTemperature.Text = (Math.Round(benchResultsList.HighestCpuTemperature, 2)).ToString() + " °C";
                 RunBenchmark.IsEnabled = true;
                 StopBenchmark.Visibility = System.Windows.Visibility.Hidden;
                 CompareButton.IsEnabled = true;
