@@ -36,7 +36,7 @@ namespace XtuCLI.ViewModel
         private Visibility enableApplyButton;
         private string importProfileFilePath;
         private Visibility enableImportButton;
-        private List<XtuTuningProfile> proflieList;
+        private List<XtuTuningProfile> profileList;
 
         /// <summary>
         /// Creates a view model for the main window of the XTU CLI.
@@ -62,7 +62,7 @@ namespace XtuCLI.ViewModel
             TuningControls = tuningInfo.GetAvailableControls();
 
             profileInfo = new ProfileInfo();
-            ProflieList = profileInfo.GetAvailableProfiles();
+            ProfileList = profileInfo.GetAvailableProfiles();
             EnableApplyButton = Visibility.Hidden;
             EnableImportButton = Visibility.Visible;
             UpdateCommand = new RelayCommand(Update);
@@ -106,7 +106,7 @@ namespace XtuCLI.ViewModel
         public RelayCommand ImportCommand { get; set; }
 
         /// <summary>
-        /// Apply any changes that are proposed as a result of modifications to the proflie.
+        /// Apply any changes that are proposed as a result of modifications to the profile.
         /// </summary>
         public RelayCommand ApplyCommand { get; set; }
         /// <summary>
@@ -262,13 +262,13 @@ namespace XtuCLI.ViewModel
                 RaisePropertyChanged("SelectedUnit");
             }
         }
-        public List<XtuTuningProfile> ProflieList
+        public List<XtuTuningProfile> ProfileList
         {
-            get => proflieList;
+            get => profileList;
             set
             {
-                proflieList = value;
-                RaisePropertyChanged("ProflieList");
+                profileList = value;
+                RaisePropertyChanged("ProfileList");
             }
         }
 
@@ -360,7 +360,7 @@ namespace XtuCLI.ViewModel
                     {
                         EnableApplyButton = Visibility.Visible;
                         EnableImportButton = Visibility.Hidden;
-                        ProflieList = profileInfo.GetAvailableProfiles();
+                        ProfileList = profileInfo.GetAvailableProfiles();
                     }
                 }
             }
