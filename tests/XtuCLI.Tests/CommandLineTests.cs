@@ -10,7 +10,7 @@ using XtuCLI.Model;
 namespace XtuCLI.Tests
 {
     /// <summary>
-    /// The command-line jobs, through CommandLineHelper as App.OnStartup builds it.
+    /// The command line's options, through CommandLineHelper as App.OnStartup builds it.
     /// </summary>
     public class CommandLineTests
     {

@@ -7,7 +7,7 @@ using XtuCLI.Model;
 namespace XtuCLI.Tests
 {
     /// <summary>
-    /// The window's jobs, through the Model classes as ViewModelMain joins them.
+    /// What the window does, through the Model classes as ViewModelMain joins them.
     /// </summary>
     public class ModelTests
     {
